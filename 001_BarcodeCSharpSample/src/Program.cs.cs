@@ -60,7 +60,7 @@ namespace BarcodeCSharpSample {
             BarcodeParam BarcodeParameter = new BarcodeParam(
               "00000000",                                              // 左印刷位置Noフォーマット文字列(ユーザ指定値)
               Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location),    // 出力先ディレクトリ
-              BarcodeKind.JanCode,                                // バーコード種別(BarcodeKind列挙型指定)
+              BarcodeKind.Jan13,                                // バーコード種別(BarcodeKind列挙型指定)
               true,                                               // チェックデジット
               true,                                               // テキスト出力({true｜false})
               true,                                               // バー高さ指定
@@ -80,7 +80,7 @@ namespace BarcodeCSharpSample {
             // SetBarcodeParam before generating.
             foreach (string barcodeText in jan13BarcodeTexts) {
                 /* 画像出力パラメータ構造体作成 */
-                BarcodeParameter.SelectedBarcodeKind = BarcodeKind.JanCode;    // バーコード種別
+                BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Jan13;    // バーコード種別
                 // The counter is shared by all four loops and never reset, so file numbers run on
                 // across kinds: jan13 gets 01-04, jan8 05-08, code39 09-12, code128 13-20.
                 BarcodeParameter.BarcodeFileName = iLeftPosintNo.ToString("00") + "-sample(jan13)";  // 出力ファイル名(ユーザ指定値)
@@ -93,7 +93,7 @@ namespace BarcodeCSharpSample {
                 BarcodeErrTypes errType = generator.GenerateBarcodeMain();
                 // The first failing text ends the whole run; files already written stay on disk
                 // and later texts are never tried.
-                if (errType != BarcodeErrTypes.Success) {
+                if (errType != BarcodeErrTypes.BarcodeSuccess) {
                     System.Diagnostics.Trace.WriteLine(GetMessage(errType));
                     // The message is written to both the trace listeners and the console, then the
                     // program waits for a key so the window stays open long enough to read it.
@@ -110,7 +110,7 @@ namespace BarcodeCSharpSample {
             /* JANコード8桁 */
             foreach (string barcodeText in jan8BarcodeTexts) {
                 /* 画像出力パラメータ構造体作成 */
-                BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Jan8Code;    // バーコード種別
+                BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Jan8;    // バーコード種別
                 BarcodeParameter.BarcodeFileName = iLeftPosintNo.ToString("00") + "-sample(jan8)";  // 出力ファイル名(ユーザ指定値)
                 BarcodeParameter.BarcodeText = barcodeText;    // JANコードデータ
 
@@ -119,7 +119,7 @@ namespace BarcodeCSharpSample {
 
                 //? メイン処理
                 BarcodeErrTypes errType = generator.GenerateBarcodeMain();
-                if (errType != BarcodeErrTypes.Success) {
+                if (errType != BarcodeErrTypes.BarcodeSuccess) {
                     System.Diagnostics.Trace.WriteLine(GetMessage(errType));
                     Console.WriteLine(GetMessage(errType) + "\r\nPress Any Key!!");
                     Console.ReadKey();
@@ -132,7 +132,7 @@ namespace BarcodeCSharpSample {
             /* コード39 */
             foreach (string barcodeText in code39BarcodeTexts) {
                 /* 画像出力パラメータ構造体作成 */
-                BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Code39Code;    // バーコード種別
+                BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Code39;    // バーコード種別
                 BarcodeParameter.BarcodeFileName = iLeftPosintNo.ToString("00") + "-sample(code39)";  // 出力ファイル名(ユーザ指定値)
                 BarcodeParameter.BarcodeText = barcodeText;    // バーコードデータ
 
@@ -141,7 +141,7 @@ namespace BarcodeCSharpSample {
 
                 //? メイン処理
                 BarcodeErrTypes errType = generator.GenerateBarcodeMain();
-                if (errType != BarcodeErrTypes.Success) {
+                if (errType != BarcodeErrTypes.BarcodeSuccess) {
                     System.Diagnostics.Trace.WriteLine(GetMessage(errType));
                     Console.WriteLine(GetMessage(errType) + "\r\nPress Any Key!!");
                     Console.ReadKey();
@@ -154,7 +154,7 @@ namespace BarcodeCSharpSample {
             /* コード128 */
             foreach (string barcodeText in code128BarcodeTexts) {
                 /* 画像出力パラメータ構造体作成 */
-                BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Code128Code;    // バーコード種別
+                BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Code128;    // バーコード種別
                 BarcodeParameter.BarcodeFileName = iLeftPosintNo.ToString("00") + "-sample(code128)";  // 出力ファイル名(ユーザ指定値)
                 BarcodeParameter.BarcodeText = barcodeText;    // バーコードデータ
 
@@ -163,7 +163,7 @@ namespace BarcodeCSharpSample {
 
                 //? メイン処理
                 BarcodeErrTypes errType = generator.GenerateBarcodeMain();
-                if (errType != BarcodeErrTypes.Success) {
+                if (errType != BarcodeErrTypes.BarcodeSuccess) {
                     System.Diagnostics.Trace.WriteLine(GetMessage(errType));
                     Console.WriteLine(GetMessage(errType) + "\r\nPress Any Key!!");
                     Console.ReadKey();
@@ -185,49 +185,49 @@ namespace BarcodeCSharpSample {
             // Each error type maps to a two-line English and Japanese message; Success also has a
             // message although Main never displays it.
             switch (errType) {
-                case BarcodeErrTypes.ErrBarcodeParamNotSet:
+                case BarcodeErrTypes.BarcodeParameterIsNull:
                     return "Barcode parameter is Null.\r\nバーコードパラメータが未設定です";
 
-                case BarcodeErrTypes.ErrInvalidBarcodeKind:
+                case BarcodeErrTypes.InvalidBarcodeType:
                     return "Barcode type not recognized.\r\n認識できないバーコードタイプです";
 
-                case BarcodeErrTypes.ErrBarcodeCheckDigitCalc:
+                case BarcodeErrTypes.FailureCheckdigitCreation:
                     return "Check digit could not be calculated.\r\nチェックディジットの計算ができませんでした";
 
-                case BarcodeErrTypes.ErrBarcodeImageCreate:
+                case BarcodeErrTypes.FailureCreateBarcode:
                     return "Barcode image creation failed.\r\nバーコードイメージ作成に失敗しました";
 
-                case BarcodeErrTypes.ErrBarcodeCharNotSet:
+                case BarcodeErrTypes.NoCharactersSpecified:
                     return "Barcode target character is not set.\r\nバーコード文字列が未設定です";
 
-                case BarcodeErrTypes.ErrBarcodeJanLength:
+                case BarcodeErrTypes.InvalidNumberOfDigits:
                     return "Enter the JAN Code with 12 or 7 digits.\r\nJANコードは12桁または7桁が有効です";
 
-                case BarcodeErrTypes.ErrBarcodeJanNumericOnly:
+                case BarcodeErrTypes.NonNumericValueSet:
                     return "JAN code is only for numeric values.\r\nJANコードで設定できるのは数値のみです";
 
-                case BarcodeErrTypes.ErrBarcodeCode39InvalidChar:
+                case BarcodeErrTypes.NonTargetCharacterSpecified:
                     return "A non-target character was specified in Code39.\r\nコード39の対象外の文字です";
 
-                case BarcodeErrTypes.ErrBarcodeCode39OverLength:
+                case BarcodeErrTypes.CharacterLimitIs50:
                     return "Enter Code39 within 50 digits.\r\nコード39は50文字以下で設定してください";
 
-                case BarcodeErrTypes.ErrBarcodeCode128NotStart:
+                case BarcodeErrTypes.StartCodeNotBeDetected:
                     return "Code128 must start with a start code.\r\nコード128でスタートコードが指定されていません";
 
-                case BarcodeErrTypes.ErrBarcodeCode128CharCode:
+                case BarcodeErrTypes.OneDataCharacterFailure:
                     return "Code128 character could not be obtained.\r\nコード128で指定文字が見つかりませんでした";
 
-                case BarcodeErrTypes.ErrBarcodeCode128CharCodePattern:
+                case BarcodeErrTypes.NextOneCharacterFailure:
                     return "Code128 character pattern could not be obtained.\r\nコード128で指定文字パターンが見つかりませんでした";
 
-                case BarcodeErrTypes.ErrBarcodeImageFileOutput:
+                case BarcodeErrTypes.FailureBarcodeImageOutput:
                     return "Barcode image file output failed.\r\nバーコードイメージの出力に失敗しました";
 
-                case BarcodeErrTypes.ErrOther:
+                case BarcodeErrTypes.UnKnownErrorOccurred:
                     return "An unexpected error has occurred.\r\n予期しないエラーが発生しました";
 
-                case BarcodeErrTypes.Success:
+                case BarcodeErrTypes.BarcodeSuccess:
                     return "Successfully created barcode.\r\nバーコードイメージ作成が終了しました";
             }
 

@@ -56,7 +56,7 @@ namespace Barcodondon
             {
                 // The cases compare the index with enum values, so inserting or reordering
                 // BarcodeKind members shifts which branch runs.
-                case ((int)BarcodeKind.JAN13):
+                case ((int)BarcodeKind.Jan13):
                     // JAN needs only a bar size, so everything else is disabled and the size goes
                     // back to the 11 mm minimum.
                     this.SetUIEnavle(true, false, false,
@@ -64,13 +64,13 @@ namespace Barcodondon
                     // 切り捨てサイズ初期値設定
                     this.myVm.TruncateSize = 11;
                     break;
-                case ((int)BarcodeKind.JAN8):
+                case ((int)BarcodeKind.Jan8):
                     this.SetUIEnavle(true, false, false,
                                      false, false);
                     // 切り捨てサイズ初期値設定
                     this.myVm.TruncateSize = 11;
                     break;
-                case ((int)BarcodeKind.CODE39):
+                case ((int)BarcodeKind.Code39):
                     // Only CODE39 enables character gap, check digit and start/stop display, and
                     // it switches check digit and data display on each time it is chosen.
                     this.SetUIEnavle(false, true, true,
@@ -80,7 +80,7 @@ namespace Barcodondon
                     // データ表示
                     this.myVm.IsDataViewEnable = true;
                     break;
-                case ((int)BarcodeKind.CODE128):
+                case ((int)BarcodeKind.Code128):
                     // CODE128 keeps only data display enabled, and data display is switched on.
                     this.SetUIEnavle(false, false, true,
                                      false, false);
@@ -88,7 +88,7 @@ namespace Barcodondon
                     this.myVm.IsDataViewEnable = true;
                     break;
                 // MERGE leaves enablement and values as they were for the previous type.
-                case ((int)BarcodeKind.MERGE):
+                case ((int)BarcodeKind.Merge):
                     break;
                 default:
                     // 何もしない
@@ -176,37 +176,37 @@ namespace Barcodondon
                 // 各リターンコードに応じたメッセージを表示する
                 switch (rtn)
                 {
-                    case (BarcodeErrTypes.NO_PARAM_ERROR):
+                    case (BarcodeErrTypes.BarcodeParameterIsNull):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Barcode parameter is Null." +
                                             "\r\n" +
                                             "バーコードパラメータが未設定です";
                         break;
-                    case (BarcodeErrTypes.BARCODE_TYPE_NOT_RECOGNIZED):
+                    case (BarcodeErrTypes.InvalidBarcodeType):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Barcode type not recognized." +
                                             "\r\n" +
                                             "認識できないバーコードタイプです";
                         break;
-                    case (BarcodeErrTypes.NOT_CHECK_DIGIT):
+                    case (BarcodeErrTypes.FailureCheckdigitCreation):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Check digit could not be calculated." +
                                             "\r\n" +
                                             "チェックディジットの計算ができませんでした";
                         break;
-                    case (BarcodeErrTypes.NOT_WRITE_IMAGE):
+                    case (BarcodeErrTypes.FailureCreateBarcode):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Barcode image creation failed." +
                                             "\r\n" +
                                             "バーコードイメージ作成に失敗しました";
                         break;
-                    case (BarcodeErrTypes.NOT_CHARACTER):
+                    case (BarcodeErrTypes.NoCharactersSpecified):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Barcode target character is not set." +
                                             "\r\n" +
                                             "バーコード文字列が未設定です";
                         break;
-                    case (BarcodeErrTypes.JAN_LENGTH_ERROR):
+                    case (BarcodeErrTypes.InvalidNumberOfDigits):
                         this.TxtStatus.Foreground = Brushes.Red;
                         // JAN13 takes 12 digits and JAN8 takes 7; the check digit is added as the
                         // last digit.
@@ -214,55 +214,55 @@ namespace Barcodondon
                                             "\r\n" +
                                             "JANコードは12桁または7桁が有効です";
                         break;
-                    case (BarcodeErrTypes.JAN_DIGIT_ERROR):
+                    case (BarcodeErrTypes.NonNumericValueSet):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "JAN code is only for numeric values." +
                                             "\r\n" +
                                             "JANコードで設定できるのは数値のみです";
                         break;
-                    case (BarcodeErrTypes.CODE39_OTHER_CHARACTER):
+                    case (BarcodeErrTypes.NonTargetCharacterSpecified):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "A non-target character was specified in Code39." +
                                             "\r\n" +
                                             "コード39の対象外の文字です";
                         break;
-                    case (BarcodeErrTypes.CODE39_LENGTH_ERROR):
+                    case (BarcodeErrTypes.CharacterLimitIs50):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Enter Code39 within 50 digits." +
                                             "\r\n" +
                                             "コード39は50文字以下で設定してください";
                         break;
-                    case (BarcodeErrTypes.CODE128_STARTCODE_ERROR):
+                    case (BarcodeErrTypes.StartCodeNotBeDetected):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Code128 must start with a start code." +
                                             "\r\n" +
                                             "コード128でスタートコードが指定されていません";
                         break;
-                    case (BarcodeErrTypes.CODE128_CHARACTER_NOT_GET):
+                    case (BarcodeErrTypes.OneDataCharacterFailure):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Code128 character could not be obtained." +
                                             "\r\n" +
                                             "コード128で指定文字が見つかりませんでした";
                         break;
-                    case (BarcodeErrTypes.CODE128_PATTERN_NOT_GET):
+                    case (BarcodeErrTypes.NextOneCharacterFailure):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Code128 character pattern could not be obtained." +
                                                 "\r\n" +
                                                 "コード128で指定文字パターンが見つかりませんでした";
                         break;
-                    case (BarcodeErrTypes.FILE_CREATE_ERROR):
+                    case (BarcodeErrTypes.FailureBarcodeImageOutput):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "Barcode image file output failed." +
                                             "\r\n" +
                                             "バーコードイメージの出力に失敗しました";
                         break;
-                    case (BarcodeErrTypes.OTHER_ERROR):
+                    case (BarcodeErrTypes.UnKnownErrorOccurred):
                         this.TxtStatus.Foreground = Brushes.Red;
                         this.TxtStatus.Text = "An unexpected error has occurred." +
                                             "\r\n" +
                                             "予期しないエラーが発生しました";
                         break;
-                    case (BarcodeErrTypes.NO_ERROR):
+                    case (BarcodeErrTypes.BarcodeSuccess):
                         this.TxtStatus.Foreground = Brushes.Black;
                         this.TxtStatus.Text = "Successfully created barcode." +
                                             "\r\n" +
@@ -276,7 +276,7 @@ namespace Barcodondon
                 }
 
                 // バーコードイメージの出力が正常終了してた場合のみ
-                if (rtn == (BarcodeErrTypes.NO_ERROR))
+                if (rtn == (BarcodeErrTypes.BarcodeSuccess))
                 {
                     // 出力パス格納
                     imgFilePath = barcodeParam.BarcodeFilePath + @"\" // 出力パス＋ディレクトリ区切り文字

@@ -23,7 +23,9 @@ namespace GenerateBarcodes
         /// <summary>CODE 39</summary>
         Code39,
         /// <summary>CODE 128</summary>
-        Code128
+        Code128,
+        /// <summary>MERGE</summary>
+        Merge
     }
 
     /// <summary>

@@ -155,7 +155,7 @@ namespace GenerateBarcodes
                 {
                     // The file is written only when drawing finished; the bitmap and graphics are
                     // always disposed afterwards.
-                    bm.Save(para.tmpPath + @"\" + para.tmpBarcode, System.Drawing.Imaging.ImageFormat.Png);
+                    bm.Save(System.IO.Path.Combine(para.tmpPath, para.tmpBarcode), System.Drawing.Imaging.ImageFormat.Png);
                 }
                 FinishCreateBarcode();
             }

@@ -140,7 +140,7 @@ namespace GenerateBarcodes
             {
                 if (brs)
                 {
-                    bm.Save(para.tmpPath + @"\" + para.tmpBarcode, System.Drawing.Imaging.ImageFormat.Png);
+                    bm.Save(System.IO.Path.Combine(para.tmpPath, para.tmpBarcode), System.Drawing.Imaging.ImageFormat.Png);
                 }
                 FinishCreateBarcode();
             }

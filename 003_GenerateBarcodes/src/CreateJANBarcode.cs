@@ -172,7 +172,7 @@ namespace GenerateBarcodes
                 {
                     // The file is saved only after every step succeeded. The image is written
                     // before FinishCreateBarcode disposes the bitmap, so this order must stay.
-                    this.bm.Save(myParam.tmpPath + "\\" + myParam.tmpBarcode);
+                    this.bm.Save(System.IO.Path.Combine(myParam.tmpPath, myParam.tmpBarcode));
                 }
                 this.FinishCreateBarcode();
             }
@@ -244,7 +244,7 @@ namespace GenerateBarcodes
             {
                 if (isSuccess)
                 {
-                    this.bm.Save(myParam.tmpPath + "\\" + myParam.tmpBarcode);
+                    this.bm.Save(System.IO.Path.Combine(myParam.tmpPath, myParam.tmpBarcode));
                 }
                 this.FinishCreateBarcode();
             }

@@ -108,7 +108,7 @@ namespace GenerateBarcodes
             if (iko == BarcodeErrTypes.BarcodeSuccess)
             {
                 //// 作成したテンポラリファイルが存在するかチェックする
-                if (System.IO.File.Exists(myPara.tmpPath + "\\" + myPara.tmpBarcode) == false)
+                if (System.IO.File.Exists(System.IO.Path.Combine(myPara.tmpPath, myPara.tmpBarcode)) == false)
                 {
                     return BarcodeErrTypes.FailureBarcodeImageOutput;
                 }
@@ -131,7 +131,7 @@ namespace GenerateBarcodes
                 try
                 {
                     // 縮小率を計算
-                    barcodemap = new Bitmap(myPara.tmpPath + "\\" + myPara.tmpBarcode);
+                    barcodemap = new Bitmap(System.IO.Path.Combine(myPara.tmpPath, myPara.tmpBarcode));
 
                     int dstW = 0;
                     int dstH = 0;
@@ -163,21 +163,21 @@ namespace GenerateBarcodes
                         //// ファイル拡張子にPNGを付与する
                         fileName += ".png";
                         //// バーコードイメージをPNGファイルに出力する
-                        dst.Save(myPara.BarcodeFilePath + "\\" + fileName, ImageFormat.Png);
+                        dst.Save(System.IO.Path.Combine(myPara.BarcodeFilePath, fileName), ImageFormat.Png);
                     }
                     else if (this.myPara.BarcodeExtensiion == "JPG" || this.myPara.BarcodeExtensiion == "JPEG")
                     {
                         //// ファイル拡張子にJPGを付与する
                         fileName += ".jpg";
                         //// バーコードイメージをJPGファイルに出力する
-                        dst.Save(myPara.BarcodeFilePath + "\\" + fileName, ImageFormat.Jpeg);
+                        dst.Save(System.IO.Path.Combine(myPara.BarcodeFilePath, fileName), ImageFormat.Jpeg);
                     }
                     else
                     {
                         //// ファイル拡張子にBMPを付与する
                         fileName += ".bmp";
                         //// バーコードイメージをBMPファイルに出力する
-                        dst.Save(myPara.BarcodeFilePath + "\\" + fileName, ImageFormat.Bmp);
+                        dst.Save(System.IO.Path.Combine(myPara.BarcodeFilePath, fileName), ImageFormat.Bmp);
                     }
 
                     //// ファイル拡張子が変わっている可能性があるので、最終的なファイル名を格納する
