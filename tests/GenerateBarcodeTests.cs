@@ -65,6 +65,8 @@ namespace BarcodeTests
         [InlineData(BarcodeKind.Code39, "abc", BarcodeErrTypes.NonTargetCharacterSpecified)]
         [InlineData(BarcodeKind.Code39, "ABCDEFGHIJABCDEFGHIJABCDEFGHIJABCDEFGHIJABCDEFGHIJA", BarcodeErrTypes.CharacterLimitIs50)]
         [InlineData(BarcodeKind.Code128, "ABCDEFGHIJ", BarcodeErrTypes.StartCodeNotBeDetected)]
+        [InlineData(BarcodeKind.Code128, "{STARTC}123", BarcodeErrTypes.NextOneCharacterFailure)]
+        [InlineData(BarcodeKind.Code128, "{STARTA}abc", BarcodeErrTypes.OneDataCharacterFailure)]
         [InlineData(BarcodeKind.Merge, "ABC", BarcodeErrTypes.InvalidBarcodeType)]
         public void InvalidTextIsRefused(BarcodeKind kind, string text, BarcodeErrTypes expected)
         {

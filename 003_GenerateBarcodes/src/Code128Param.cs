@@ -22,7 +22,7 @@ namespace GenerateBarcodes
         /// </summary>
         private Code128Param.codeptn myCode;
         /// <summary>
-        /// True after a change or shift code, so the next character can reset the set.
+        /// True after a shift code, so the next character can reset the set.
         /// </summary>
         private bool isOneCharactor = false;
 
@@ -396,7 +396,7 @@ namespace GenerateBarcodes
             // "\"
             code.Add(new List<string>()
             {
-            "\\","0","60","314111"
+            "\\","\\","60","314111"
             });
 
             // "]"
@@ -420,7 +420,7 @@ namespace GenerateBarcodes
             // "{NUL}"
             code.Add(new List<string>()
             {
-            "{NUL}","'","64","111422"
+            "{NUL}","`","64","111422"
             });
 
             // "{SOH}"
@@ -588,7 +588,7 @@ namespace GenerateBarcodes
             // "{FS}"
             code.Add(new List<string>()
             {
-            "{FS}","｜","92","111143"
+            "{FS}","|","92","111143"
             });
 
             // "{GS}"
@@ -823,13 +823,13 @@ namespace GenerateBarcodes
             }
 
 
-            //１文字読み込んだら、文字セットをＡ→Ｃ　Ｂ→Ａ　Ｃ→Ｂに戻す
+            //１文字読み込んだら、文字セットをＡ→Ｂ　Ｂ→Ａに戻す
             if (this.isOneCharactor)
             {
                 switch (myCode)
                 {
                     case codeptn.CodeA:
-                        myCode = codeptn.CodeC;
+                        myCode = codeptn.CodeB;
                         break;
                     case codeptn.CodeB:
                         myCode = codeptn.CodeA;
@@ -842,8 +842,6 @@ namespace GenerateBarcodes
 
             }
 
-            // A change code also sets isOneCharactor, so one character later the set steps by the
-            // reverse mapping above.
             if (s == chga || s == chgb || s == chgc || s == sft)
             {
                 //Startのセット設定
@@ -858,7 +856,7 @@ namespace GenerateBarcodes
                     case chgc:
                         myCode = codeptn.CodeC;
                         break;
-                    // Shift steps A→B, B→C, C→A.
+                    // Shift steps A→B, B→A.
                     case sft:
                         switch (myCode)
                         {
@@ -866,7 +864,7 @@ namespace GenerateBarcodes
                                 myCode = codeptn.CodeB;
                                 break;
                             case codeptn.CodeB:
-                                myCode = codeptn.CodeC;
+                                myCode = codeptn.CodeA;
                                 break;
                             case codeptn.CodeC:
                                 myCode = codeptn.CodeA;
@@ -874,8 +872,8 @@ namespace GenerateBarcodes
                         }
                         break;
                 }
-                //１文字だけ文字セットを変換する。
-                this.isOneCharactor = true;
+                //{SHIFT}のみ１文字だけ文字セットを変換する。
+                this.isOneCharactor = (s == sft);
 
             }
 
