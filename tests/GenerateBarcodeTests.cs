@@ -52,6 +52,25 @@ namespace BarcodeTests
         }
 
         [Fact]
+        public void Code39GapWidensImage()
+        {
+            // "*AB*": 100 px quiet zones, 4 × 150 px characters and 3 gaps, reduced to a quarter.
+            Assert.Equal((800 + 3 * 10) / 4, Code39Width(0.25));
+            Assert.Equal((800 + 3 * 40) / 4, Code39Width(1));
+        }
+
+        private static int Code39Width(double gap)
+        {
+            BarcodeParam para = Param(BarcodeKind.Code39, "AB", "gap", "png");
+            para.CharacterGap = gap;
+            Assert.Equal(BarcodeErrTypes.BarcodeSuccess, new GenerateBarcode(para).GenerateBarcodeMain());
+            using (var image = Image.FromFile(Path.Combine(para.BarcodeFilePath, para.BarcodeFileName)))
+            {
+                return image.Width;
+            }
+        }
+
+        [Fact]
         public void NullParameterIsRefused()
         {
             Assert.Equal(BarcodeErrTypes.BarcodeParameterIsNull, new GenerateBarcode(null).GenerateBarcodeMain());

@@ -39,6 +39,9 @@ namespace GenerateBarcodes
 
             try
             {
+                //文字間の隙間(mm)
+                myPara.gapMili = myParam.CharacterGap;
+
                 //チェックディジット作成
                 if (myParam.IsCheckDigit)
                 {
@@ -162,9 +165,8 @@ namespace GenerateBarcodes
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
                     g.DrawString(ptn, f, Brushes.Black, px, myPara.CalcBarcodeHeight(code));
                 }
-                // Moves 16 modules per character: 15 for the bars and 1 for the gap at 10 px. The
-                // captions stay under their bars only while gapPixel equals D_ELEMENTPIX.
-                px += myPara.D_ELEMENTPIX * 16;
+                // Moves 15 modules for the bars plus the gap between characters.
+                px += myPara.D_ELEMENTPIX * 15 + myPara.gapPixel;
             }
 
             f.Dispose();
