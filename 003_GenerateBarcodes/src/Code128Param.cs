@@ -834,9 +834,6 @@ namespace GenerateBarcodes
                     case codeptn.CodeB:
                         myCode = codeptn.CodeA;
                         break;
-                    case codeptn.CodeC:
-                        myCode = codeptn.CodeB;
-                        break;
                 }
                 this.isOneCharactor = false;
 
