@@ -38,6 +38,14 @@ namespace BarcodeTests
         }
 
         [Fact]
+        public void JanDrawerDrawsAgain()
+        {
+            var drawer = new CreateJANBarcode();
+            Assert.Equal(BarcodeErrTypes.BarcodeSuccess, drawer.CreateBarcode(Param(BarcodeKind.Jan13, "490175041295")));
+            Assert.Equal(BarcodeErrTypes.BarcodeSuccess, drawer.CreateBarcode(Param(BarcodeKind.Jan8, "4901234")));
+        }
+
+        [Fact]
         public void CheckDigits()
         {
             int digit;

@@ -6,7 +6,7 @@ namespace GenerateBarcodes
     /// <summary>
     /// Draws a Code 128 symbol from the bar pattern built by Code128Param. The bitmap and graphics
     /// live in fields so DrawCharacter can reach them; FinishCreateBarcode disposes them and also
-    /// drops myPara, so an instance serves one CreateBarcode call only.
+    /// drops myPara, which the next CreateBarcode call makes again.
     /// </summary>
     class CreateCode128Barcode : ICreateBarcode
     {
@@ -34,6 +34,7 @@ namespace GenerateBarcodes
         public BarcodeErrTypes CreateBarcode(BarcodeParam myParam)
         {
             string strptn = string.Empty;
+            myPara = myPara ?? new Code128Param();
             // Cleared before building so the caption holds only the text of this call.
             myPara.strMoji = string.Empty;
 
@@ -72,8 +73,7 @@ namespace GenerateBarcodes
             }
             catch
             {
-                // Releases the bitmap and graphics when an exception escapes; a later call on this
-                // instance would find myPara null.
+                // Releases the bitmap and graphics when an exception escapes.
                 FinishCreateBarcode();
                 return BarcodeErrTypes.UnKnownErrorOccurred;
             }

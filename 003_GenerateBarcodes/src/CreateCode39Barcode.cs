@@ -6,7 +6,7 @@ namespace GenerateBarcodes
 {
     /// <summary>
     /// Draws a Code 39 symbol, framing the text with "*" start and stop characters. Like the Code
-    /// 128 drawer, one instance serves one call, since FinishCreateBarcode drops myPara.
+    /// 128 drawer, CreateBarcode makes myPara again after FinishCreateBarcode has dropped it.
     /// </summary>
     class CreateCode39Barcode : ICreateBarcode
     {
@@ -36,6 +36,7 @@ namespace GenerateBarcodes
         {
             string chkdigit = string.Empty;
             string drawCode = string.Empty;
+            myPara = myPara ?? new Code39Param();
 
             try
             {

@@ -49,8 +49,8 @@ namespace GenerateBarcodes
         /// </summary>
         ~CreateJANBarcode()
         {
-            // The finalizer disposes the drawing objects and drops the parameter object. After
-            // FinishCreateBarcode has run, janPara is null, so this instance cannot draw again.
+            // The finalizer disposes the drawing objects and drops the parameter object. The next
+            // CreateBarcode makes it again.
             FinishCreateBarcode();
         }
 
@@ -62,6 +62,7 @@ namespace GenerateBarcodes
             int chkdigit;
             this.bm = null;
             this.g = null;
+            this.janPara = this.janPara ?? new JanParam();
 
             try
             {
@@ -97,7 +98,7 @@ namespace GenerateBarcodes
             catch
             {
                 // An exception from a call made outside DrawBarcode (for example, the Save in its
-                // finally) lands here. Disposing also nulls janPara, so the instance is spent.
+                // finally) lands here. Disposing also nulls janPara until the next call.
                 this.FinishCreateBarcode();
                 return BarcodeErrTypes.UnKnownErrorOccurred;
             }
@@ -385,7 +386,7 @@ namespace GenerateBarcodes
             //// バーコード作成パラメータクラスを開放する
             if (this.janPara != null)
             {
-                // After this the instance cannot draw, because every drawing method reads janPara.
+                // Every drawing method reads janPara, so CreateBarcode makes it again.
                 this.janPara = null;
             }
         }
