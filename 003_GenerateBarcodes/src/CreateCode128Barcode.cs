@@ -145,9 +145,7 @@ namespace GenerateBarcodes
                 System.Diagnostics.Trace.WriteLine(ex.Message);
 
                 brs = false;
-                // On an exception brs is false, so the finally block skips the save but this still
-                // returns true.
-                return true;
+                return false;
             }
             finally
             {

@@ -117,8 +117,8 @@ namespace GenerateBarcodes
                     string ptn = myPara.GetPattern(code.Substring(i, 1));
                     if (ptn == string.Empty)
                     {
-                        // Characters not in the table stop drawing; brs stays true, so the finally
-                        // block still saves the partly drawn image.
+                        // Characters not in the table stop drawing, and nothing is saved.
+                        brs = false;
                         return false;
                     }
                     DrawModuleBar(ptn, myPara.CalcBarcodeHeight(code), ref px);
@@ -137,8 +137,7 @@ namespace GenerateBarcodes
                 System.Diagnostics.Trace.WriteLine(ex.Message);
 
                 brs = false;
-                // On an exception the save is skipped but this still returns true.
-                return true;
+                return false;
             }
             finally
             {
