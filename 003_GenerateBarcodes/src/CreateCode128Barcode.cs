@@ -94,7 +94,7 @@ namespace GenerateBarcodes
             int wk = GetBitmapWidth(strptn);
             // Bar height is 15% of the full width, rounded up. Example: width 700 gives a height
             // of 105.
-            int Hi = (int)Math.Ceiling((double)wk * 0.150f);    //横幅の15% 実験で求めた値ですが、規格に準じて10%にしてもバーコードリーダー（SATO製）で読み取り可能でした。
+            int Hi = (int)Math.Ceiling((double)wk * 0.150);    //横幅の15% 実験で求めた値ですが、規格に準じて10%にしてもバーコードリーダー（SATO製）で読み取り可能でした。
             bool brs = true;
 
             //バーコードイメージ

@@ -121,7 +121,7 @@ namespace GenerateBarcodes
                 if (spe != string.Empty)
                 {
                     //// 拡張子を除外する
-                    fileName = myPara.BarcodeFileName.Replace(spe, "");
+                    fileName = fileName.Substring(0, fileName.Length - spe.Length);
                 }
 
                 Bitmap dst = null;          // 新
