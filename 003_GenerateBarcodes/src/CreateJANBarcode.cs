@@ -67,8 +67,9 @@ namespace GenerateBarcodes
             try
             {
                 // The text length picks the layout: 12 digits give a 13-digit code and 7 digits
-                // give an 8-digit code. GetCheckDigit already rejects any other length, so line 86
-                // is reached only if those length rules drift apart.
+                // give an 8-digit code. GetCheckDigit already rejects any other length, so the
+                // InvalidNumberOfDigits branch below is reached only if those length rules
+                // drift apart.
                 if (janPara.GetCheckDigit(myParam.BarcodeText, out chkdigit) == false)
                 {
                     return BarcodeErrTypes.FailureCheckdigitCreation;
