@@ -112,7 +112,7 @@ namespace GenerateBarcodes
         /// <summary>バーコードファイル名</summary>
         public string BarcodeFileName { get; set; }
         /// <summary>バーコードファイル拡張子</summary>
-        public string BarcodeExtensiion { get; set; }
+        public string BarcodeExtension { get; set; }
 
         #endregion
 
@@ -146,7 +146,7 @@ namespace GenerateBarcodes
             this.BarcodeFileName = name;
             // ext must not be null, or ToUpper throws. The comparisons elsewhere rely on upper
             // case.
-            this.BarcodeExtensiion = ext.ToUpper();
+            this.BarcodeExtension = ext.ToUpper();
         }
 
         #endregion

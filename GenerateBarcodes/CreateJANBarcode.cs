@@ -136,7 +136,7 @@ namespace GenerateBarcodes
                     {
                         // 左ガードバー
                         case ModuleOrder.LeftBar: 
-                            DrawModuleBar(janPara.D_GUIDEBAR, false, ref ichi, myParam.TruncateSize); 
+                            DrawModuleBar(janPara.D_GUARDBAR, false, ref ichi, myParam.TruncateSize); 
                             break;
                         // 左側キャラクタ
                         case ModuleOrder.LeftCharacter: 
@@ -156,7 +156,7 @@ namespace GenerateBarcodes
                             break;
                         // 右ガードバー
                         case ModuleOrder.RightBar: 
-                            DrawModuleBar(janPara.D_GUIDEBAR, false, ref ichi, myParam.TruncateSize); 
+                            DrawModuleBar(janPara.D_GUARDBAR, false, ref ichi, myParam.TruncateSize); 
                             break;
                     }
                 }
@@ -186,7 +186,7 @@ namespace GenerateBarcodes
         /// ビットマップインスタンスに指定されたテキストからバーコードを描画する
         /// </summary>
         /// <returns>成功 ＝ true, 失敗 ＝ false</returns>
-        public bool DrawBarcode(string code, string pality, int digit, BarcodeParam myParam)
+        public bool DrawBarcode(string code, string parity, int digit, BarcodeParam myParam)
         {
             // The left quiet zone is 11 modules wide for the 13-digit code, leaving room for the
             // leading digit that is printed but not encoded.
@@ -210,13 +210,13 @@ namespace GenerateBarcodes
                     {
                         // 左ガードバー
                         case ModuleOrder.LeftBar: 
-                            DrawModuleBar(janPara.D_GUIDEBAR, false, ref ichi, myParam.TruncateSize); 
+                            DrawModuleBar(janPara.D_GUARDBAR, false, ref ichi, myParam.TruncateSize); 
                             break;
                         // 左側キャラクタ
                         case ModuleOrder.LeftCharacter: 
                             // Digits 2 to 7 are drawn with the chosen parity. The parity pattern
                             // must be at least 6 characters long.
-                            DrawModuleBar(GetLeftCharacter(code.Substring(1, 6), pality), true, ref ichi, myParam.TruncateSize); 
+                            DrawModuleBar(GetLeftCharacter(code.Substring(1, 6), parity), true, ref ichi, myParam.TruncateSize); 
                             break;
                         // 真ん中のバー
                         case ModuleOrder.CenterBar: 
@@ -230,7 +230,7 @@ namespace GenerateBarcodes
                             break;
                         // 右ガードバー
                         case ModuleOrder.RightBar: 
-                            DrawModuleBar(janPara.D_GUIDEBAR, false, ref ichi, myParam.TruncateSize); 
+                            DrawModuleBar(janPara.D_GUARDBAR, false, ref ichi, myParam.TruncateSize); 
                             break;
                     }
                 }
@@ -293,11 +293,11 @@ namespace GenerateBarcodes
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             // The code must hold at least 8 characters here: seven entered digits plus the check
             // digit.
-            for (int kep = 0; kep < janPara.D_JANLENGTH_SHORT; kep++)
+            for (int i = 0; i < janPara.D_JANLENGTH_SHORT; i++)
             {
-                var str = code.Substring(kep, 1);
-                g.DrawString(str, font, Brushes.Black, (float)janPara.GetMoculePosition_Short(kep)
-                                                    * (float)janPara.D_MODULEWIDTH, (float)((int)(trunsize * 100)));
+                var str = code.Substring(i, 1);
+                g.DrawString(str, font, Brushes.Black, janPara.GetModulePosition_Short(i)
+                                                    * janPara.D_MODULEWIDTH, (int)(trunsize * 100));
 
             }
 
@@ -313,11 +313,11 @@ namespace GenerateBarcodes
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             // The code must hold at least 13 characters: twelve entered digits plus the check
             // digit.
-            for (int kep = 0; kep < janPara.D_JANLENGTH; kep++)
+            for (int i = 0; i < janPara.D_JANLENGTH; i++)
             {
-                var str = code.Substring(kep, 1);
-                g.DrawString(str, font, Brushes.Black, (float)janPara.GetMoculePosition(kep)
-                                                    * (float)janPara.D_MODULEWIDTH, (float)((int)(trunsize * 100)));
+                var str = code.Substring(i, 1);
+                g.DrawString(str, font, Brushes.Black, janPara.GetModulePosition(i)
+                                                    * janPara.D_MODULEWIDTH, (int)(trunsize * 100));
 
             }
 
@@ -327,7 +327,7 @@ namespace GenerateBarcodes
         /// <summary>
         /// 左単位のキャラクタ表現を文字列で取得する
         /// </summary>
-        private string GetLeftCharacter(string lcode, string pality)
+        private string GetLeftCharacter(string lcode, string parity)
         {
             var text = new System.Text.StringBuilder("");
 
@@ -335,7 +335,7 @@ namespace GenerateBarcodes
             {
                 // Each parity character picks the table for one digit: "0" picks the odd table,
                 // and any other character picks the even table.
-                if (pality.Substring(i, 1) == "0")
+                if (parity.Substring(i, 1) == "0")
                 {
                     //// 前半4桁は奇数パターンで表現可能
                     text.Append(janPara.GetLeftOddPattern(int.Parse(lcode.Substring(i, 1))));

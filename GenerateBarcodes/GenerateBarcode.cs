@@ -66,7 +66,7 @@ namespace GenerateBarcodes
                 return BarcodeErrTypes.BarcodeParameterIsNull;
             }
 
-            BarcodeErrTypes iko;
+            BarcodeErrTypes errType;
 
             //// バーコードの何を生成するか判定する
             switch (this.myPara.SelectedBarcodeKind)
@@ -95,17 +95,17 @@ namespace GenerateBarcodes
             }
 
             //// テキストボックス精査をする
-            iko = this.myBarcode.IsMatchBarcodeText(myPara.BarcodeText, (int)myPara.SelectedBarcodeKind);
+            errType = this.myBarcode.IsMatchBarcodeText(myPara.BarcodeText, (int)myPara.SelectedBarcodeKind);
 
-            if (iko != BarcodeErrTypes.BarcodeSuccess)
+            if (errType != BarcodeErrTypes.BarcodeSuccess)
             {
-                return iko;
+                return errType;
             }
 
             //// バーコードを作成する
-            iko = this.myBarcode.CreateBarcode(myPara);
+            errType = this.myBarcode.CreateBarcode(myPara);
 
-            if (iko == BarcodeErrTypes.BarcodeSuccess)
+            if (errType == BarcodeErrTypes.BarcodeSuccess)
             {
                 //// 作成したテンポラリファイルが存在するかチェックする
                 if (System.IO.File.Exists(System.IO.Path.Combine(myPara.tmpPath, myPara.tmpBarcode)) == false)
@@ -114,14 +114,14 @@ namespace GenerateBarcodes
                 }
 
                 //// ファイル拡張子があるかを判定する
-                string spe = System.IO.Path.GetExtension(myPara.BarcodeFileName);
+                string extension = System.IO.Path.GetExtension(myPara.BarcodeFileName);
                 string fileName = myPara.BarcodeFileName;
 
                 //// ファイル名に拡張子がある場合は除外する
-                if (spe != string.Empty)
+                if (extension != string.Empty)
                 {
                     //// 拡張子を除外する
-                    fileName = fileName.Substring(0, fileName.Length - spe.Length);
+                    fileName = fileName.Substring(0, fileName.Length - extension.Length);
                 }
 
                 Bitmap dst = null;          // 新
@@ -156,16 +156,16 @@ namespace GenerateBarcodes
 
                     gp.DrawImage(barcodemap,0, 0, dstW, dstH);
 
-                    // BarcodeExtensiion was upper-cased in the constructor. Any value that is not
+                    // BarcodeExtension was upper-cased in the constructor. Any value that is not
                     // PNG or JPG/JPEG produces a BMP.
-                    if (this.myPara.BarcodeExtensiion == "PNG")
+                    if (this.myPara.BarcodeExtension == "PNG")
                     {
                         //// ファイル拡張子にPNGを付与する
                         fileName += ".png";
                         //// バーコードイメージをPNGファイルに出力する
                         dst.Save(System.IO.Path.Combine(myPara.BarcodeFilePath, fileName), ImageFormat.Png);
                     }
-                    else if (this.myPara.BarcodeExtensiion == "JPG" || this.myPara.BarcodeExtensiion == "JPEG")
+                    else if (this.myPara.BarcodeExtension == "JPG" || this.myPara.BarcodeExtension == "JPEG")
                     {
                         //// ファイル拡張子にJPGを付与する
                         fileName += ".jpg";
@@ -208,7 +208,7 @@ namespace GenerateBarcodes
                 }
             }
 
-            return iko;
+            return errType;
         }
 
         #endregion

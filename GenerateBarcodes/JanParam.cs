@@ -52,7 +52,7 @@ namespace GenerateBarcodes
         /// <summary>
         /// ガードバーのパターン
         /// </summary>
-        public string D_GUIDEBAR = "101";
+        public string D_GUARDBAR = "101";
 
         /// <summary>
         /// センターのバーのパターン
@@ -171,7 +171,7 @@ namespace GenerateBarcodes
             D_JANLENGTH_SHORT = 8;
 
             //// ガードバーのパターン
-            D_GUIDEBAR = "101";
+            D_GUARDBAR = "101";
 
             //// センターのバーのパターン
             D_CENTERBAR = "01010";
@@ -217,7 +217,7 @@ namespace GenerateBarcodes
         /// <summary>
         /// モジュールの開始位置を取得する
         /// </summary>
-        public int GetMoculePosition_Short(int val)
+        public int GetModulePosition_Short(int val)
         {
             // These positions are in modules and include the 9-module quiet zone. For example, the
             // first digit sits at 12 × 33 = 396 px.
@@ -227,7 +227,7 @@ namespace GenerateBarcodes
         /// <summary>
         /// モジュールの開始位置を取得する
         /// </summary>
-        public int GetMoculePosition(int val)
+        public int GetModulePosition(int val)
         {
             // Position 0 puts the leading digit inside the 11-module quiet zone, to the left of
             // the guard bar.
@@ -258,16 +258,16 @@ namespace GenerateBarcodes
             for (int i = 1; i <= code.Length; i++)
             {
                 //// 右から桁数取出し
-                string spmm = code.Substring(code.Length - i, 1);
+                string digitText = code.Substring(code.Length - i, 1);
 
                 //// 左から奇数番目と偶数番目を足して合計する
                 if ((code.Length + 1 - (code.Length - i)) % 2 == 0)
                 {
-                    odd = odd + int.Parse(spmm);
+                    odd = odd + int.Parse(digitText);
                 }
                 else
                 {
-                    even = even + int.Parse(spmm);
+                    even = even + int.Parse(digitText);
                 }
             }
 
