@@ -20,11 +20,11 @@ namespace GenerateBarcodes
         /// Current character set. Its numeric value is also the column read from each row, so
         /// CodeA, CodeB, CodeC must stay 0, 1, 2.
         /// </summary>
-        private Code128Param.codeptn myCode;
+        private codeptn myCode;
         /// <summary>
         /// True after a shift code, so the next character can reset the set.
         /// </summary>
-        private bool isOneCharactor = false;
+        private bool isOneCharacter = false;
 
         public int D_MARGIN = 50; //余白サイズ
         public int D_BAR = 5;     //バー太さ
@@ -710,7 +710,7 @@ namespace GenerateBarcodes
             }
 
             //バーコード文字PNGパターンの取得
-            return GetBarcodeCharactor(strCode, digit, ref strptn);
+            return GetBarcodeCharacter(strCode, digit, ref strptn);
 
         }
         /// <summary>
@@ -720,25 +720,25 @@ namespace GenerateBarcodes
         /// <param name="digit">現在まで演算された中での数値</param>
         /// <param name="strptn">バーパターン表記のバーコード</param>
         /// <returns>BarcodeSuccess：成功、それ以外：失敗</returns>
-        private BarcodeErrTypes GetBarcodeCharactor(string strCode, int digit, ref string strptn)
+        private BarcodeErrTypes GetBarcodeCharacter(string strCode, int digit, ref string strptn)
         {
             // Resets the one-character flag left by an earlier call.
-            this.isOneCharactor = false;
+            this.isOneCharacter = false;
             int cd = 0;
             // Position weight for the checksum: the first data character has weight 1, the next 2,
             // and so on; the start value has weight 1 and is already in digit.
             int wc = 1;
             while (cd < strCode.Length)
             {
-                string strcode = GetChara(strCode, ref cd);
+                string strChara = GetChara(strCode, ref cd);
                 // GetChara returns empty only when set C has one digit left, which cannot form a
                 // pair.
-                if (strcode == string.Empty)
+                if (strChara == string.Empty)
                 {
                     return BarcodeErrTypes.NextOneCharacterFailure;
                 }
                 //文字のパターン取得
-                if (GetCharaPattern(strcode, wc, ref digit, ref strptn) == false)
+                if (GetCharaPattern(strChara, wc, ref digit, ref strptn) == false)
                 {
                     return BarcodeErrTypes.OneDataCharacterFailure;
                 }
@@ -757,11 +757,11 @@ namespace GenerateBarcodes
         /// 文字から文字パターン作成
         /// </summary>
         /// <param name="s">文字</param>
-        /// <param name="waitcnt">ウエイト</param>
+        /// <param name="weight">ウエイト</param>
         /// <param name="digit">モジュロ除算用数値</param>
         /// <param name="strptn">戻り値作成用、文字パターン辞書</param>
         /// <returns></returns>
-        private bool GetCharaPattern(string s, int waitcnt, ref int digit, ref string strptn)
+        private bool GetCharaPattern(string s, int weight, ref int digit, ref string strptn)
         {
             // Empty text is refused before any table lookup.
             if (s.Length == 0)
@@ -816,7 +816,7 @@ namespace GenerateBarcodes
             }
 
             //文字のバーコード描画文字を取得
-            if (GetBarPattern(s, waitcnt, ref digit, ref strptn) == false)
+            if (GetBarPattern(s, weight, ref digit, ref strptn) == false)
             {
                 System.Diagnostics.Trace.WriteLine(">>Error Bar code pattern not found.");
                 return false;
@@ -824,7 +824,7 @@ namespace GenerateBarcodes
 
 
             //１文字読み込んだら、文字セットをＡ→Ｂ　Ｂ→Ａに戻す
-            if (this.isOneCharactor)
+            if (this.isOneCharacter)
             {
                 switch (myCode)
                 {
@@ -835,7 +835,7 @@ namespace GenerateBarcodes
                         myCode = codeptn.CodeA;
                         break;
                 }
-                this.isOneCharactor = false;
+                this.isOneCharacter = false;
 
             }
 
@@ -870,7 +870,7 @@ namespace GenerateBarcodes
                         break;
                 }
                 //{SHIFT}のみ１文字だけ文字セットを変換する。
-                this.isOneCharactor = (s == sft);
+                this.isOneCharacter = (s == sft);
 
             }
 
@@ -880,11 +880,11 @@ namespace GenerateBarcodes
         /// １文字分のバーパターン
         /// </summary>
         /// <param name="s"></param>
-        /// <param name="waitcnt"></param>
+        /// <param name="weight"></param>
         /// <param name="digit"></param>
         /// <param name="strptn"></param>
         /// <returns></returns>
-        bool GetBarPattern(string s, int waitcnt, ref int digit, ref string strptn)
+        bool GetBarPattern(string s, int weight, ref int digit, ref string strptn)
         {
             bool strcodests = false;
             // The set value picks the table column to match against.
@@ -898,7 +898,7 @@ namespace GenerateBarcodes
                 if (s == code[i][wkCode])
                 {
                     // Row index times position weight goes into the running checksum.
-                    digit += i * waitcnt;
+                    digit += i * weight;
                     strptn += code[i][3];
                     strcodests = true;
                     break;
@@ -916,7 +916,7 @@ namespace GenerateBarcodes
         /// <param name="digit"></param>
         /// <param name="strptn"></param>
         /// <returns></returns>
-        Code128Param.codeptn GetFirstCodePattern(string strBarcode, ref string strCode, ref int digit, ref string strptn)
+        codeptn GetFirstCodePattern(string strBarcode, ref string strCode, ref int digit, ref string strptn)
         {
             codeptn tmpPtn = codeptn.CodeError;
             strCode = string.Empty;
@@ -980,27 +980,27 @@ namespace GenerateBarcodes
         {
             string chara = code.Substring(ichi, 1);
             //記号「{」始まりなら「}」が出て来る位置を取得
-            if (code.Substring(ichi, 1) == "{")
+            if (chara == "{")
             {
-                int wait = code.IndexOf(@"}", ichi);
-                if (wait != -1)
+                int closeIndex = code.IndexOf(@"}", ichi);
+                if (closeIndex != -1)
                 {
                     // Upper-cased so brace names match the table in any case.
-                    string strBtn = code.Substring(ichi, wait - ichi + 1).ToUpper();
+                    string token = code.Substring(ichi, closeIndex - ichi + 1).ToUpper();
                     foreach (List<string> list in this.code)
                     {
                         //記号が{
-                        if (list.Contains(strBtn))
+                        if (list.Contains(token))
                         {
-                            if (list[(int)myCode] == strBtn)
+                            if (list[(int)myCode] == token)
                             {
-                                if (strBtn == "{SP}")
+                                if (token == "{SP}")
                                 {
                                     //文字がスペースだった時
                                     strMoji += " ";
                                 }
-                                ichi = wait + 1;
-                                return strBtn;
+                                ichi = closeIndex + 1;
+                                return token;
                             }
                         }
                     }

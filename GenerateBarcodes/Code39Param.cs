@@ -62,7 +62,7 @@ namespace GenerateBarcodes
         /// <summary>
         /// A character's index here is its check value; the order must not change.
         /// </summary>
-        string str = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
+        string checkCharacters = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. $/+%";
         public int D_ELEMENTPIX { get; }
         public double D_ELEMENTMILI { get; }
         public int D_QUIETZONEPIX { get; }
@@ -73,7 +73,7 @@ namespace GenerateBarcodes
         {
             get
             {
-                return _gapMili; ;
+                return _gapMili;
             }
             set
             {
@@ -140,12 +140,12 @@ namespace GenerateBarcodes
             {
                 string s = code.Substring(i, 1);
 
-                bool mt = false;
-                for (int j = 0; j < str.Length; j++)
+                bool isFound = false;
+                for (int j = 0; j < checkCharacters.Length; j++)
                 {
-                    if (s == str.Substring(j, 1))
+                    if (s == checkCharacters.Substring(j, 1))
                     {
-                        mt = true;
+                        isFound = true;
                         // Sums the character values; the check character is the sum mod 43.
                         // Example: "AB" = 10 + 11 = 21, giving "L".
                         cnt = cnt + j;      //0から数え上げていったもの
@@ -153,12 +153,12 @@ namespace GenerateBarcodes
                     }
                 }
 
-                if (mt == false)
+                if (isFound == false)
                 {
                     return false;
                 }
             }
-            chkdigit = str.Substring(cnt % 43, 1);
+            chkdigit = checkCharacters.Substring(cnt % 43, 1);
 
             return true;
 

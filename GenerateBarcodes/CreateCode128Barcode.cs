@@ -6,19 +6,19 @@ namespace GenerateBarcodes
     /// <summary>
     /// Draws a Code 128 symbol from the bar pattern built by Code128Param. The bitmap and graphics
     /// live in fields so DrawCharacter can reach them; FinishCreateBarcode disposes them and also
-    /// drops myPara, which the next CreateBarcode call makes again.
+    /// drops code128Para, which the next CreateBarcode call makes again.
     /// </summary>
     class CreateCode128Barcode : ICreateBarcode
     {
 
-        Code128Param myPara;
+        Code128Param code128Para;
         Bitmap bm;
         Graphics g;
 
         public CreateCode128Barcode()
         {
             //初期化
-            myPara = new Code128Param();
+            code128Para = new Code128Param();
         }
         ~CreateCode128Barcode()
         {
@@ -34,14 +34,14 @@ namespace GenerateBarcodes
         public BarcodeErrTypes CreateBarcode(BarcodeParam myParam)
         {
             string strptn = string.Empty;
-            myPara = myPara ?? new Code128Param();
+            code128Para = code128Para ?? new Code128Param();
             // Cleared before building so the caption holds only the text of this call.
-            myPara.strMoji = string.Empty;
+            code128Para.strMoji = string.Empty;
 
             try
             {
                 //Codeパターン呼び出し
-                BarcodeErrTypes GcpRes = myPara.GetCodePattern(myParam.BarcodeText ,out strptn);
+                BarcodeErrTypes GcpRes = code128Para.GetCodePattern(myParam.BarcodeText ,out strptn);
                 if (GcpRes != BarcodeErrTypes.BarcodeSuccess)
                 {
                     return GcpRes;
@@ -90,22 +90,22 @@ namespace GenerateBarcodes
         /// <returns></returns>
         bool DrawBarcode(string strptn, BarcodeParam para)
         {
-            int spx = myPara.D_MARGIN;
-            int wk = GetBitmapWidth(strptn);
+            int spx = code128Para.D_MARGIN;
+            int width = GetBitmapWidth(strptn);
             // Bar height is 15% of the full width, rounded up. Example: width 700 gives a height
             // of 105.
-            int Hi = (int)Math.Ceiling((double)wk * 0.150);    //横幅の15% 実験で求めた値ですが、規格に準じて10%にしてもバーコードリーダー（SATO製）で読み取り可能でした。
-            bool brs = true;
+            int height = (int)Math.Ceiling(width * 0.150);    //横幅の15% 実験で求めた値ですが、規格に準じて10%にしてもバーコードリーダー（SATO製）で読み取り可能でした。
+            bool isSuccess = true;
 
             //バーコードイメージ
             if (para.IsDataView)
             {
                 // With the caption on, D_MOJIHEIGHT pixels are added under the bars for the text.
-                bm = new Bitmap(wk, Hi + myPara.D_MOJIHEIGHT, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                bm = new Bitmap(width, height + code128Para.D_MOJIHEIGHT, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             }
             else
             {
-                bm = new Bitmap(wk, Hi, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                bm = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             }
             g = Graphics.FromImage(bm);
             // The bitmap starts black; filling it white means only the bars need painting.
@@ -118,12 +118,12 @@ namespace GenerateBarcodes
                 for (int i = 0; i < strptn.Length; i++)
                 {
                     //バーの太さ
-                    int px = (int.Parse(strptn.Substring(i, 1)) * myPara.D_BAR);
+                    int px = (int.Parse(strptn.Substring(i, 1)) * code128Para.D_BAR);
 
                     if (i % 2 == 0)
                     {
                         //黒
-                        Rectangle r = new Rectangle(spx, 0, px, Hi);
+                        Rectangle r = new Rectangle(spx, 0, px, height);
                         g.FillRectangle(Brushes.Black, r);
 
                     }
@@ -135,7 +135,7 @@ namespace GenerateBarcodes
                 if (para.IsDataView)
                 {
                     //文字描画
-                    DrawCharacter(wk, Hi);
+                    DrawCharacter(width, height);
                 }
 
 
@@ -144,12 +144,12 @@ namespace GenerateBarcodes
             {
                 System.Diagnostics.Trace.WriteLine(ex.Message);
 
-                brs = false;
+                isSuccess = false;
                 return false;
             }
             finally
             {
-                if (brs)
+                if (isSuccess)
                 {
                     // The file is written only when drawing finished; the bitmap and graphics are
                     // always disposed afterwards.
@@ -175,7 +175,7 @@ namespace GenerateBarcodes
             Font f = new Font("Arial", 40);
             // The text is centred in the band under the bars. Example: w 700, h 105 puts the
             // centre at (350, 155).
-            g.DrawString(myPara.strMoji, f, Brushes.Black, new Point((int)Math.Ceiling((double)w / 2), (int)Math.Ceiling((double)h + (myPara.D_MOJIHEIGHT / 2.0))),sf);
+            g.DrawString(code128Para.strMoji, f, Brushes.Black, new Point((int)Math.Ceiling((double)w / 2), (int)Math.Ceiling(h + (code128Para.D_MOJIHEIGHT / 2.0))),sf);
             f.Dispose();
             sf.Dispose();
 
@@ -186,17 +186,17 @@ namespace GenerateBarcodes
         /// <returns></returns>
         int GetBitmapWidth(string strptn)
         {
-            int tmp = 0;
+            int sum = 0;
             //バーの太さを合計する。
             for (int i = 0; i < strptn.Length; i++)
             {
                 //要素取得
                 string ele = strptn.Substring(i, 1);
-                tmp += int.Parse(ele);
+                sum += int.Parse(ele);
             }
             // Sum of all widths times D_BAR plus a margin on each side. Example: widths summing to
             // 60 give 60*5 + 100 = 400.
-            return (tmp * myPara.D_BAR) + (myPara.D_MARGIN * 2) ;
+            return (sum * code128Para.D_BAR) + (code128Para.D_MARGIN * 2) ;
         }
 
 
@@ -228,9 +228,9 @@ namespace GenerateBarcodes
             {
                 bm.Dispose();
             }
-            if (myPara != null)
+            if (code128Para != null)
             {
-                myPara = null;
+                code128Para = null;
             }
         }
         #endregion

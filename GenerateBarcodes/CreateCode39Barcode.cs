@@ -6,12 +6,12 @@ namespace GenerateBarcodes
 {
     /// <summary>
     /// Draws a Code 39 symbol, framing the text with "*" start and stop characters. Like the Code
-    /// 128 drawer, CreateBarcode makes myPara again after FinishCreateBarcode has dropped it.
+    /// 128 drawer, CreateBarcode makes code39Para again after FinishCreateBarcode has dropped it.
     /// </summary>
     class CreateCode39Barcode : ICreateBarcode
     {
 
-        Code39Param myPara;
+        Code39Param code39Para;
         Bitmap bm;
         Graphics g;
 
@@ -19,7 +19,7 @@ namespace GenerateBarcodes
         public CreateCode39Barcode()
         {
             //初期化
-            myPara = new Code39Param();
+            code39Para = new Code39Param();
         }
         ~CreateCode39Barcode()
         {
@@ -36,23 +36,23 @@ namespace GenerateBarcodes
         {
             string chkdigit = string.Empty;
             string drawCode = string.Empty;
-            myPara = myPara ?? new Code39Param();
+            code39Para = code39Para ?? new Code39Param();
 
             try
             {
                 //文字間の隙間(mm)
-                myPara.gapMili = myParam.CharacterGap;
+                code39Para.gapMili = myParam.CharacterGap;
 
                 //チェックディジット作成
                 if (myParam.IsCheckDigit)
                 {
                     //チェックディジットを算出
-                    if (myPara.GetCheckDigit(myParam.BarcodeText, out chkdigit) == false)
+                    if (code39Para.GetCheckDigit(myParam.BarcodeText, out chkdigit) == false)
                     {
                         return BarcodeErrTypes.FailureCheckdigitCreation;
                     }
                     // The check character is placed inside the stars, after the data.
-                    drawCode = "*" + myParam.BarcodeText + chkdigit.ToString() + "*";
+                    drawCode = "*" + myParam.BarcodeText + chkdigit + "*";
                 }
                 else
                 {
@@ -82,15 +82,15 @@ namespace GenerateBarcodes
         /// <returns></returns>
         public bool DrawBarcode(string code, BarcodeParam para)
         {
-            int px = myPara.D_QUIETZONEPIX;
-            int wk = 0;
-            int hi = 0;
-            bool brs = true;
+            int px = code39Para.D_QUIETZONEPIX;
+            int width = 0;
+            int height = 0;
+            bool isSuccess = true;
 
             try
             {
                 //横幅はマージン＋(文字＋隙間＊文字数-隙間)＋マージンで計算する                   
-                wk = myPara.D_QUIETZONEPIX * 2 + code.Length * myPara.D_ELEMENTPIX * 15 + (code.Length - 1) * myPara.gapPixel;
+                width = code39Para.D_QUIETZONEPIX * 2 + code.Length * code39Para.D_ELEMENTPIX * 15 + (code.Length - 1) * code39Para.gapPixel;
 
                 //縦幅はバー高さ。
                 //文字描画の時はその下にも文字表示を追加する。
@@ -98,15 +98,15 @@ namespace GenerateBarcodes
                 if (para.IsDataView)
                 {
                     // 150 pixels are added under the bars for the caption.
-                    hi = myPara.CalcBarcodeHeight(code) + 150;
+                    height = code39Para.CalcBarcodeHeight(code) + 150;
                 }
                 else
                 {
-                    hi = myPara.CalcBarcodeHeight(code);
+                    height = code39Para.CalcBarcodeHeight(code);
                 }
 
                 //バーコードイメージ
-                bm = new Bitmap(wk, hi, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+                bm = new Bitmap(width, height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                 g = Graphics.FromImage(bm);
                 g.FillRectangle(Brushes.White, g.VisibleClipBounds);
 
@@ -114,14 +114,14 @@ namespace GenerateBarcodes
                 for (int i = 0; i < code.Length; i++)
                 {
                     //文字ごとにパターン作成
-                    string ptn = myPara.GetPattern(code.Substring(i, 1));
+                    string ptn = code39Para.GetPattern(code.Substring(i, 1));
                     if (ptn == string.Empty)
                     {
                         // Characters not in the table stop drawing, and nothing is saved.
-                        brs = false;
+                        isSuccess = false;
                         return false;
                     }
-                    DrawModuleBar(ptn, myPara.CalcBarcodeHeight(code), ref px);
+                    DrawModuleBar(ptn, code39Para.CalcBarcodeHeight(code), ref px);
                 }
 
                 //文字描画
@@ -136,12 +136,12 @@ namespace GenerateBarcodes
             {
                 System.Diagnostics.Trace.WriteLine(ex.Message);
 
-                brs = false;
+                isSuccess = false;
                 return false;
             }
             finally
             {
-                if (brs)
+                if (isSuccess)
                 {
                     bm.Save(System.IO.Path.Combine(para.tmpPath, para.tmpBarcode), System.Drawing.Imaging.ImageFormat.Png);
                 }
@@ -152,21 +152,21 @@ namespace GenerateBarcodes
         }
         void DrawCharacter(string code, bool startstop)
         {
-            int px = myPara.D_QUIETZONEPIX;
+            int px = code39Para.D_QUIETZONEPIX;
             Font f = new Font("Arial", 80);
             //文字描画
             for (int i = 0; i < code.Length; i++)
             {
-                string ptn = code.Substring(i, 1);
+                string chara = code.Substring(i, 1);
                 // Stars are printed only when startstop is set; other characters are always
                 // printed.
-                if (ptn != "*" || ptn == "*" & startstop == true)
+                if (chara != "*" || chara == "*" & startstop == true)
                 {
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-                    g.DrawString(ptn, f, Brushes.Black, px, myPara.CalcBarcodeHeight(code));
+                    g.DrawString(chara, f, Brushes.Black, px, code39Para.CalcBarcodeHeight(code));
                 }
                 // Moves 15 modules for the bars plus the gap between characters.
-                px += myPara.D_ELEMENTPIX * 15 + myPara.gapPixel;
+                px += code39Para.D_ELEMENTPIX * 15 + code39Para.gapPixel;
             }
 
             f.Dispose();
@@ -188,12 +188,12 @@ namespace GenerateBarcodes
                 if (ele == "0")
                 {
                     //細いモジュール
-                    px = myPara.D_ELEMENTPIX;
+                    px = code39Para.D_ELEMENTPIX;
                 }
                 else
                 {
                     //太いモジュール
-                    px = myPara.D_ELEMENTPIX * 3;
+                    px = code39Para.D_ELEMENTPIX * 3;
                 }
 
                 if (i % 2 == 0)
@@ -209,7 +209,7 @@ namespace GenerateBarcodes
             }
 
             //キャラクタ間の隙間
-            ichi = ichi + myPara.gapPixel;
+            ichi = ichi + code39Para.gapPixel;
 
         }
         #endregion "描画系処理"
@@ -249,9 +249,9 @@ namespace GenerateBarcodes
             {
                 bm.Dispose();
             }
-            if (myPara != null)
+            if (code39Para != null)
             {
-                myPara = null;
+                code39Para = null;
             }
         }
         #endregion
