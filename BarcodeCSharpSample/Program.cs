@@ -64,8 +64,8 @@ namespace BarcodeCSharpSample {
               true,                                               // チェックデジット
               true,                                               // テキスト出力({true｜false})
               true,                                               // バー高さ指定
-              Convert.ToDouble("11"),
-              Convert.ToDouble("1"),
+              11.0,
+              1.0,
               "sample",                                           // 出力ファイル名サフィックス
               "bmp"                                               // 出力ファイル拡張子
             );
@@ -74,7 +74,7 @@ namespace BarcodeCSharpSample {
             GenerateBarcode generator = new GenerateBarcode(BarcodeParameter);
 
             /* JANコード13桁 */
-            int iLeftPosintNo = 1;
+            int iLeftPositionNo = 1;
             // One parameter object and one generator are reused for every text; each pass
             // overwrites kind, file name and text and hands the object back through
             // SetBarcodeParam before generating.
@@ -83,7 +83,7 @@ namespace BarcodeCSharpSample {
                 BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Jan13;    // バーコード種別
                 // The counter is shared by all four loops and never reset, so file numbers run on
                 // across kinds: jan13 gets 01-04, jan8 05-08, code39 09-12, code128 13-20.
-                BarcodeParameter.BarcodeFileName = iLeftPosintNo.ToString("00") + "-sample(jan13)";  // 出力ファイル名(ユーザ指定値)
+                BarcodeParameter.BarcodeFileName = iLeftPositionNo.ToString("00") + "-sample(jan13)";  // 出力ファイル名(ユーザ指定値)
                 BarcodeParameter.BarcodeText = barcodeText;    // JANコードデータ
 
                 /* パラメータのセット */
@@ -104,14 +104,14 @@ namespace BarcodeCSharpSample {
 
                 // Only advanced after a success, though a failure returns immediately, so no
                 // number is skipped.
-                iLeftPosintNo++;
+                iLeftPositionNo++;
             }
 
             /* JANコード8桁 */
             foreach (string barcodeText in jan8BarcodeTexts) {
                 /* 画像出力パラメータ構造体作成 */
                 BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Jan8;    // バーコード種別
-                BarcodeParameter.BarcodeFileName = iLeftPosintNo.ToString("00") + "-sample(jan8)";  // 出力ファイル名(ユーザ指定値)
+                BarcodeParameter.BarcodeFileName = iLeftPositionNo.ToString("00") + "-sample(jan8)";  // 出力ファイル名(ユーザ指定値)
                 BarcodeParameter.BarcodeText = barcodeText;    // JANコードデータ
 
                 /* パラメータのセット */
@@ -126,14 +126,14 @@ namespace BarcodeCSharpSample {
                     return;
                 }
 
-                iLeftPosintNo++;
+                iLeftPositionNo++;
             }
 
             /* コード39 */
             foreach (string barcodeText in code39BarcodeTexts) {
                 /* 画像出力パラメータ構造体作成 */
                 BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Code39;    // バーコード種別
-                BarcodeParameter.BarcodeFileName = iLeftPosintNo.ToString("00") + "-sample(code39)";  // 出力ファイル名(ユーザ指定値)
+                BarcodeParameter.BarcodeFileName = iLeftPositionNo.ToString("00") + "-sample(code39)";  // 出力ファイル名(ユーザ指定値)
                 BarcodeParameter.BarcodeText = barcodeText;    // バーコードデータ
 
                 /* パラメータのセット */
@@ -148,14 +148,14 @@ namespace BarcodeCSharpSample {
                     return;
                 }
 
-                iLeftPosintNo++;
+                iLeftPositionNo++;
             }
 
             /* コード128 */
             foreach (string barcodeText in code128BarcodeTexts) {
                 /* 画像出力パラメータ構造体作成 */
                 BarcodeParameter.SelectedBarcodeKind = BarcodeKind.Code128;    // バーコード種別
-                BarcodeParameter.BarcodeFileName = iLeftPosintNo.ToString("00") + "-sample(code128)";  // 出力ファイル名(ユーザ指定値)
+                BarcodeParameter.BarcodeFileName = iLeftPositionNo.ToString("00") + "-sample(code128)";  // 出力ファイル名(ユーザ指定値)
                 BarcodeParameter.BarcodeText = barcodeText;    // バーコードデータ
 
                 /* パラメータのセット */
@@ -170,7 +170,7 @@ namespace BarcodeCSharpSample {
                     return;
                 }
 
-                iLeftPosintNo++;
+                iLeftPositionNo++;
             }
         }
         #endregion

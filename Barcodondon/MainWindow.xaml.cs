@@ -59,13 +59,13 @@ namespace Barcodondon
                 case ((int)BarcodeKind.Jan13):
                     // JAN needs only a bar size, so everything else is disabled and the size goes
                     // back to the 11 mm minimum.
-                    this.SetUIEnavle(true, false, false,
+                    this.SetUIEnable(true, false, false,
                                      false, false);
                     // 切り捨てサイズ初期値設定
                     this.myVm.TruncateSize = 11;
                     break;
                 case ((int)BarcodeKind.Jan8):
-                    this.SetUIEnavle(true, false, false,
+                    this.SetUIEnable(true, false, false,
                                      false, false);
                     // 切り捨てサイズ初期値設定
                     this.myVm.TruncateSize = 11;
@@ -73,7 +73,7 @@ namespace Barcodondon
                 case ((int)BarcodeKind.Code39):
                     // Only CODE39 enables character gap, check digit and start/stop display, and
                     // it switches check digit and data display on each time it is chosen.
-                    this.SetUIEnavle(false, true, true,
+                    this.SetUIEnable(false, true, true,
                                      true, true);
                     // チェックディジット
                     this.myVm.IsCheckDigitEnable = true;
@@ -82,7 +82,7 @@ namespace Barcodondon
                     break;
                 case ((int)BarcodeKind.Code128):
                     // CODE128 keeps only data display enabled, and data display is switched on.
-                    this.SetUIEnavle(false, false, true,
+                    this.SetUIEnable(false, false, true,
                                      false, false);
                     // データ表示
                     this.myVm.IsDataViewEnable = true;
@@ -104,7 +104,7 @@ namespace Barcodondon
         /// <param name="datView">データ表示</param>
         /// <param name="chkDigit">チェックディジット</param>
         /// <param name="chkStartStop">スタートストップコード表示</param>
-        private void SetUIEnavle(bool trunSize, bool charaGap, bool datView, bool chkDigit, bool chkStartStop)
+        private void SetUIEnable(bool trunSize, bool charaGap, bool datView, bool chkDigit, bool chkStartStop)
         {
             // 切り捨てサイズ
             this.TxtTruncateSize.IsEnabled = trunSize;
